@@ -172,7 +172,7 @@ namespace rensaria.IsilonRestMonitorClient
                 }
             }
 
-            foreach (var filer in IsilonRestMonitorClientConfig.IsilonRestConfig.Filer)
+            foreach (IsilonRestMonitorClientConfig.IsilonRestFiler filer in IsilonRestMonitorClientConfig.IsilonRestConfig.Filer)
             {
                 try
                 {
