@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Chilkat;
 using IsilonClusterStandIn;
@@ -23,8 +24,8 @@ namespace IsilonRestMonitorClient.Tests
 
         private class TestService : Service
         {
-            public void Start() { OnStart(new string[0]); }
-            public void Stop() { OnStop(); }
+            public void RunOnStart() { OnStart(new string[0]); }
+            public void RunOnStop() { OnStop(); }
         }
 
         private readonly SmtpSink _sink = new SmtpSink();
@@ -53,13 +54,13 @@ namespace IsilonRestMonitorClient.Tests
 
         private void StartService(string ip, string ipSecondary)
         {
-            _services.ForEach(s => s.Stop());
+            _services.ForEach(s => s.RunOnStop());
             TestFiles.WriteSettings(TestFiles.NewFolder(), "<host_IpPort value=\"http://#:" + _port + "\"/>",
                 "<SmtpPort value=\"" + _sink.Port + "\"/>",
                 TestFiles.Filer("filer1", ip, ipSecondary, "isilon", cloud: true, snapshot: true));
             var service = new TestService();
             _services.Add(service);
-            service.Start();
+            service.RunOnStart();
         }
 
         private static XElement PlainReport(string[] mails)
@@ -161,19 +162,19 @@ namespace IsilonRestMonitorClient.Tests
         }
 
         [Fact]
-        public void GetTokenAndWebResponseReadTheCluster()
+        public async Task GetTokenAndWebResponseReadTheCluster()
         {
             var host = "http://127.0.0.1:" + _port;
 
-            Assert.Matches("^[0-9a-f]{32}$", IsilonRestConfig.getToken("admin", "isilon", host).Result);
+            Assert.Matches("^[0-9a-f]{32}$", await IsilonRestConfig.getToken("admin", "isilon", host));
             Assert.Contains(ClusterStandIn.ClusterGuid,
-                IsilonRestConfig.webResponse(host + "/platform/3/cluster/config", "admin", "isilon", false).Result);
+                await IsilonRestConfig.webResponse(host + "/platform/3/cluster/config", "admin", "isilon", false));
         }
 
         [Fact]
-        public void WebResponseRetriesAFailingCallTwiceThenAnswersFalse()
+        public async Task WebResponseRetriesAFailingCallTwiceThenAnswersFalse()
         {
-            var answer = IsilonRestConfig.webResponse("http://127.0.0.1:" + _port + "/platform/5/cluster/nodes", "admin", "isilon", false).Result;
+            var answer = await IsilonRestConfig.webResponse("http://127.0.0.1:" + _port + "/platform/5/cluster/nodes", "admin", "isilon", false);
 
             Assert.Equal("False", answer);
             Assert.Equal(3, _cluster.Requests.Count);
@@ -181,7 +182,7 @@ namespace IsilonRestMonitorClient.Tests
 
         public void Dispose()
         {
-            _services.ForEach(s => s.Stop());
+            _services.ForEach(s => s.RunOnStop());
             _cluster.Dispose();
             _sink.Dispose();
         }
