@@ -24,9 +24,7 @@ namespace Chilkat
 
         public bool UnlockComponent(string unlockCode)
         {
-            _unlocked = UnlockedByTest;
-            LastErrorText = _unlocked ? "" : "The component is not unlocked.";
-            return _unlocked;
+            return _unlocked = UnlockedByTest;
         }
 
         public bool SendEmail(Email email)

@@ -18,8 +18,8 @@ namespace IsilonRestMonitorClient.Tests
             return folder;
         }
 
-        /// <summary>Writes a settings file, points IsilonRestConfig at it and returns its path.</summary>
-        public static string WriteSettings(string folder, string configExtra, string emailExtra, string filers)
+        /// <summary>Writes a settings file and points IsilonRestConfig at it.</summary>
+        public static void WriteSettings(string folder, string configExtra, string emailExtra, string filers)
         {
             var path = Path.Combine(folder, "IsilonMonitor.xml");
             File.WriteAllText(path,
@@ -30,7 +30,6 @@ namespace IsilonRestMonitorClient.Tests
                 "<encrypted><to value=\"encrypted@client.example\"/><cc value=\"\"/><rensaria value=\"false\"/></encrypted>" +
                 emailExtra + "</email></IsilonMonitor>");
             IsilonRestConfig.FilenameAppConfig = path;
-            return path;
         }
 
         public static string Filer(string name, string ip, string ipSecondary, string password,
