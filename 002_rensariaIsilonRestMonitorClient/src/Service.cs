@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Resources;
 using System.Reflection;
@@ -67,7 +68,7 @@ namespace rensaria.IsilonRestMonitorClient
             if (Environment.GetCommandLineArgs().Length > 1 && Environment.GetCommandLineArgs()[1].ToLower() == "console")
             {
                 var service = new rensaria.IsilonRestMonitorClient.Service();
-                service.OnStart(Environment.GetCommandLineArgs());
+                service.OnStart(Environment.GetCommandLineArgs().Skip(2).ToArray());
                 Application.Run();
                 return;
             }
@@ -208,7 +209,7 @@ namespace rensaria.IsilonRestMonitorClient
                     {
                         ServicePointManager.ServerCertificateValidationCallback = delegate (
                     Object sender1, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
-                        { return true; };
+                        { return sslPolicyErrors == SslPolicyErrors.None; };
 
                         auth = await IsilonRestMonitorClientConfig.IsilonRestConfig.getToken(filer.User, filer.Password,
                                 IsilonRestMonitorClientConfig.IsilonRestConfig.HostIpPort.Replace("#", ip.ToString()));
@@ -251,7 +252,7 @@ namespace rensaria.IsilonRestMonitorClient
                             baseAddress = IsilonRestMonitorClientConfig.IsilonRestConfig.HostIpPort.Replace("#", filer.IpSecondary);
                             ServicePointManager.ServerCertificateValidationCallback = delegate (
                         Object sender1, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
-                            { return true; };
+                            { return sslPolicyErrors == SslPolicyErrors.None; };
 
                             auth = await IsilonRestMonitorClientConfig.IsilonRestConfig.getToken(filer.User, filer.Password,
                                 IsilonRestMonitorClientConfig.IsilonRestConfig.HostIpPort.Replace("#", ip.ToString()));
@@ -2635,6 +2636,7 @@ namespace rensaria.IsilonRestMonitorClient
             if (!mailman.UnlockComponent(IsilonRestMonitorClientConfig.IsilonRestConfig.ChilkatUnlock))
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailEncrypted - Chilkat unlock failed", EventLogEntryType.Error, 0);
+                mailman.Dispose();
                 return;
             }
 
@@ -2672,6 +2674,7 @@ namespace rensaria.IsilonRestMonitorClient
             {
                 File.Delete(compressFile1);
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailEncrypted - Chilkat SendEmail failed " + mailman.LastErrorText, EventLogEntryType.Error, 0);
+                mailman.Dispose();
                 return;
             }
             mailman.Dispose();
@@ -2722,6 +2725,7 @@ namespace rensaria.IsilonRestMonitorClient
             if (!mailman.UnlockComponent(IsilonRestMonitorClientConfig.IsilonRestConfig.ChilkatUnlock))
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailPlaintext - Chilkat unlock failed", EventLogEntryType.Error, 0);
+                mailman.Dispose();
                 return;
             }
 
@@ -2770,6 +2774,7 @@ namespace rensaria.IsilonRestMonitorClient
                 File.Delete(compressFile1);
                 File.Delete(compressFile2);
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailPlaintext - Chilkat SendEmail failed " + mailman.LastErrorText, EventLogEntryType.Error, 0);
+                mailman.Dispose();
                 return;
             }
             mailman.Dispose();
@@ -2811,6 +2816,7 @@ namespace rensaria.IsilonRestMonitorClient
             if (!mailman.UnlockComponent(IsilonRestMonitorClientConfig.IsilonRestConfig.ChilkatUnlock))
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("SendMailError - Chilkat unlock failed", EventLogEntryType.Error, 0);
+                mailman.Dispose();
                 return;
             }
 
@@ -2844,6 +2850,7 @@ namespace rensaria.IsilonRestMonitorClient
             if (!mailman.SendEmail(email))
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("SendMailError - Chilkat SendEmail failed " + mailman.LastErrorText, EventLogEntryType.Error, 0);
+                mailman.Dispose();
                 return;
             }
             mailman.Dispose();
@@ -3076,11 +3083,13 @@ namespace rensaria.IsilonRestMonitorClient
                     {
                         IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent(string.Format("SleepTimerElapsed (Isilon) - monitorStream >> TODAY {0}", ""), EventLogEntryType.Information, 0);
                     }
+                    _lockFrequencing = true;
                     MonitorStream("today");
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent($"SleepTimerElapsed (Isilon) - Error {ex}", EventLogEntryType.Error, 0);
                 return;
             }
             finally

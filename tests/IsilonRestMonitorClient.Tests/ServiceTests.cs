@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -104,6 +105,9 @@ namespace IsilonRestMonitorClient.Tests
             Assert.NotNull(commands.Element("cloud"));
             Assert.Null(commands.Element("quota"));
             Assert.NotNull(commands.Element("snapshot").Element("snapshots"));
+            // the certificate check the round set up for an https cluster refuses an untrusted certificate
+            Assert.False(ServicePointManager.ServerCertificateValidationCallback(this, null, null, SslPolicyErrors.RemoteCertificateChainErrors));
+            Assert.True(ServicePointManager.ServerCertificateValidationCallback(this, null, null, SslPolicyErrors.None));
         }
 
         [Fact]
