@@ -14,10 +14,14 @@ public class Param
 
     /// <summary>
     /// The default connection settings are five positional entries, ending with the value "20".
+    /// The user name and password come from the settings ISILON_CONFIGURATOR_DB_USER and
+    /// ISILON_CONFIGURATOR_DB_PASSWORD (environment), empty when they are not set.
     /// </summary>
     public static string[] DefaultConnectionString = new[]
     {
-        "localhost", "IsilonRestMonitorClientConfig", "rensaria", "rensaria",
+        "localhost", "IsilonRestMonitorClientConfig",
+        Environment.GetEnvironmentVariable("ISILON_CONFIGURATOR_DB_USER") ?? "",
+        Environment.GetEnvironmentVariable("ISILON_CONFIGURATOR_DB_PASSWORD") ?? "",
         "20"
     };
 }

@@ -14,7 +14,7 @@ namespace System.ServiceProcess
         Running = 4
     }
 
-    public class ServiceController
+    public class ServiceController : IDisposable
     {
         private readonly string _file;
 
@@ -53,6 +53,10 @@ namespace System.ServiceProcess
                     throw new TimeoutException("Service " + Path.GetFileName(_file) + " did not reach " + desiredStatus + ".");
                 Thread.Sleep(50);
             }
+        }
+
+        public void Dispose()
+        {
         }
 
         private void SetStatus(ServiceControllerStatus status)

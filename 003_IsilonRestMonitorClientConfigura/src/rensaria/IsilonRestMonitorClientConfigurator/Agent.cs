@@ -22,9 +22,11 @@ namespace rensaria.IsilonRestMonitorClientConfigurator
             // unknown service, and any exception counts as "does not exist".
             try
             {
-                var sc = new ServiceController(serviceName);
-                var status = sc.Status;
-                return true;
+                using (var sc = new ServiceController(serviceName))
+                {
+                    var status = sc.Status;
+                    return true;
+                }
             }
             catch
             {
@@ -92,6 +94,10 @@ namespace rensaria.IsilonRestMonitorClientConfigurator
                 {
                     throw ex;
                 }
+            }
+            finally
+            {
+                service.Dispose();
             }
 
             // This is reached for pending or paused states and for swallowed errors. Note the
