@@ -182,7 +182,7 @@ namespace IsilonRestMonitorClientConfig
                 //We're not Anonymous and can write to the event log
                 if (EventLog.SourceExists("IsilonRestMonitorClientConfig Log"))
                 {
-                    appEventlog.Source = "IsilonRestMonitorClient";
+                    appEventlog.Source = "IsilonRestMonitorClientConfig Log";
                     appEventlog.WriteEntry(sEntry, eEventType, eventId);
                 }
                 else
@@ -190,12 +190,16 @@ namespace IsilonRestMonitorClientConfig
                     //Needs to be elevated to create
                     EventLog.CreateEventSource("IsilonRestMonitorClientConfig Log", "Application");
 
-                    appEventlog.Source = "IsilonRestMonitorClient";
+                    appEventlog.Source = "IsilonRestMonitorClientConfig Log";
                     appEventlog.WriteEntry(sEntry, eEventType, eventId);
                 }
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                appEventlog.Dispose();
             }
         }
 
@@ -362,7 +366,7 @@ namespace IsilonRestMonitorClientConfig
 
                     var headers = response.Headers.Select(x => x).ToList();
 
-                    if (headers.Count > 0)
+                    if (headers.Count > 1)
                     {
                         return ((string[])headers[1].Value)[0].ToString();
 
@@ -380,7 +384,7 @@ namespace IsilonRestMonitorClientConfig
 
                         var headers1 = response.Headers.Select(x => x).ToList();
 
-                        if (headers1.Count > 0)
+                        if (headers1.Count > 1)
                         {
                             return ((string[])headers1[1].Value)[0].ToString();
                         }
@@ -590,18 +594,19 @@ namespace IsilonRestMonitorClientConfig
                 byte[] key = Encoding.ASCII.GetBytes("PLACEHOLDER_KEY!");
                 byte[] IV = Encoding.ASCII.GetBytes("PLACEHOLDER_KEY!");
                 
-                FileStream fsCrypt = new FileStream(inputFile, FileMode.Open);
                 RijndaelManaged RMCrypto = new RijndaelManaged();
-                CryptoStream cs = new CryptoStream(fsCrypt,RMCrypto.CreateDecryptor(key, key),CryptoStreamMode.Read);
-                FileStream fsOut = new FileStream(outputFile, FileMode.Create);
-                int data;
-                while ((data = cs.ReadByte()) != -1)
-                    fsOut.WriteByte((byte)data);
+                using (FileStream fsCrypt = new FileStream(inputFile, FileMode.Open))
+                using (CryptoStream cs = new CryptoStream(fsCrypt,RMCrypto.CreateDecryptor(key, key),CryptoStreamMode.Read))
+                using (FileStream fsOut = new FileStream(outputFile, FileMode.Create))
+                {
+                    int data;
+                    while ((data = cs.ReadByte()) != -1)
+                        fsOut.WriteByte((byte)data);
 
-                fsOut.Close();
-                cs.Close();
-                fsCrypt.Close();
-               
+                    fsOut.Close();
+                    cs.Close();
+                    fsCrypt.Close();
+                }
             }
             catch (Exception ex)
             {

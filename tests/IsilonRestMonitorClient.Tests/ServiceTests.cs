@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -173,6 +174,28 @@ namespace IsilonRestMonitorClient.Tests
             Assert.Matches("^[0-9a-f]{32}$", await IsilonRestConfig.getToken("admin", "isilon", host));
             Assert.Contains(ClusterStandIn.ClusterGuid,
                 await IsilonRestConfig.webResponse(host + "/platform/3/cluster/config", "admin", "isilon", false));
+        }
+
+        [Fact]
+        public async Task GetTokenAsksAgainThenAnswersEmptyWhenTheResponseCarriesOneHeader()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var server = Task.Run(() =>
+            {
+                for (var i = 0; i < 2; i++)
+                    using (var client = listener.AcceptTcpClient())
+                    {
+                        var reader = new StreamReader(client.GetStream());
+                        while (reader.ReadLine() != "") { }
+                        var bytes = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nCache-Control: no-cache\r\nContent-Length: 2\r\n\r\n{}");
+                        client.GetStream().Write(bytes, 0, bytes.Length);
+                    }
+            });
+
+            Assert.Equal("", await IsilonRestConfig.getToken("admin", "isilon", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port));
+            Assert.True(server.Wait(5000)); // asked twice
+            listener.Stop();
         }
 
         [Fact]
