@@ -103,11 +103,11 @@ namespace IsilonRestMonitorClientConfig
 
                     MinutesToPause = 2;
                     if (doc.SelectSingleNode("//email/minutesToPause") != null)
-                        MinutesToPause = String.IsNullOrEmpty(doc.SelectSingleNode("//email/minutesToPause").Attributes["value"].Value) ? 2 : Convert.ToInt32(doc.SelectSingleNode("//email/minutesToPause").Attributes["value"].Value);
+                        MinutesToPause = String.IsNullOrEmpty(doc.SelectSingleNode("//email/minutesToPause").Attributes["value"].Value) ? MinutesToPause : Convert.ToInt32(doc.SelectSingleNode("//email/minutesToPause").Attributes["value"].Value);
 
                     SleepAfterWalk = 10;
                     if (doc.SelectSingleNode("//email/SleepAfterWalk") != null)
-                        SleepAfterWalk = String.IsNullOrEmpty(doc.SelectSingleNode("//email/SleepAfterWalk").Attributes["value"].Value) ? 10 : Convert.ToInt32(doc.SelectSingleNode("//email/SleepAfterWalk").Attributes["value"].Value);
+                        SleepAfterWalk = String.IsNullOrEmpty(doc.SelectSingleNode("//email/SleepAfterWalk").Attributes["value"].Value) ? SleepAfterWalk : Convert.ToInt32(doc.SelectSingleNode("//email/SleepAfterWalk").Attributes["value"].Value);
 
                     ReportTimesValues = new string[] { "04:00" };
                     if (doc.SelectSingleNode("//email/reportTimesValues") != null)
@@ -115,7 +115,7 @@ namespace IsilonRestMonitorClientConfig
 
                     EmailRecipient = EmailRensaria;
                     if (doc.SelectSingleNode("//email/EmailRecipient") != null)
-                        EmailRecipient = String.IsNullOrEmpty(doc.SelectSingleNode("//email/EmailRecipient").Attributes["value"].Value) ? EmailRecipient : Convert.ToString(doc.SelectSingleNode("//email/EmailRecipient").Attributes["value"].Value);
+                        EmailRecipient = String.IsNullOrEmpty(doc.SelectSingleNode("//email/EmailRecipient").Attributes["value"].Value) ? EmailRecipient : doc.SelectSingleNode("//email/EmailRecipient").Attributes["value"].Value;
 
                     StartTls = false;
                     if (doc.SelectSingleNode("//email/StartTLS") != null)
@@ -170,7 +170,7 @@ namespace IsilonRestMonitorClientConfig
         //Get a multi-user writable directory
         public static string GetTemporaryFile()
         {
-            return Path.GetTempPath() + "wmIsilon" + Guid.NewGuid().ToString() + ".txt";
+            return Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".txt";
         }
 
         //Event log
@@ -220,7 +220,7 @@ namespace IsilonRestMonitorClientConfig
                     clientApi.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue(
                         "Basic", Convert.ToBase64String(byteArray));
 
-                    HttpResponseMessage objResponse = await clientApi.GetAsync(hostUrl.ToString());
+                    HttpResponseMessage objResponse = await clientApi.GetAsync(hostUrl);
 
                     if (objResponse.IsSuccessStatusCode)
                     {
@@ -229,7 +229,7 @@ namespace IsilonRestMonitorClientConfig
                             WriteEvent("Got success response for api : " + hostUrl, EventLogEntryType.Information, 0);
                             Console.WriteLine("Success");
                         }
-                        return objResponse.Content.ReadAsStringAsync().Result.ToString();
+                        return objResponse.Content.ReadAsStringAsync().Result;
                     }
                     else
                     {
@@ -237,7 +237,7 @@ namespace IsilonRestMonitorClientConfig
                         {
                             WriteEvent("Got Failure response for api : " + hostUrl + ", retrying first for same api.", EventLogEntryType.Error, 0);
                         }
-                        objResponse = await clientApi.GetAsync(hostUrl.ToString());
+                        objResponse = await clientApi.GetAsync(hostUrl);
 
                         if (objResponse.IsSuccessStatusCode)
                         {
@@ -246,7 +246,7 @@ namespace IsilonRestMonitorClientConfig
                                 WriteEvent("Got success response for api : " + hostUrl, EventLogEntryType.Information, 0);
                                 Console.WriteLine("Success");
                             }
-                            return objResponse.Content.ReadAsStringAsync().Result.ToString();
+                            return objResponse.Content.ReadAsStringAsync().Result;
                         }
                         else
                         {
@@ -254,7 +254,7 @@ namespace IsilonRestMonitorClientConfig
                             {
                                 WriteEvent("Got Failure response for api : " + hostUrl + ", retrying second time for same api.", EventLogEntryType.Error, 0);
                             }
-                            objResponse = await clientApi.GetAsync(hostUrl.ToString());
+                            objResponse = await clientApi.GetAsync(hostUrl);
 
                             if (objResponse.IsSuccessStatusCode)
                             {
@@ -263,7 +263,7 @@ namespace IsilonRestMonitorClientConfig
                                     WriteEvent("Got success response for api : " + hostUrl, EventLogEntryType.Information, 0);
                                     Console.WriteLine("Success");
                                 }
-                                return objResponse.Content.ReadAsStringAsync().Result.ToString();
+                                return objResponse.Content.ReadAsStringAsync().Result;
                             }
                             else
                             {
@@ -289,15 +289,15 @@ namespace IsilonRestMonitorClientConfig
             try
             {
                 string isilonAPILogFolderPath = Path.GetDirectoryName(Application.ExecutablePath) + "/isilonAPILogs";
-                DirectoryInfo sapAPILogs = new DirectoryInfo(isilonAPILogFolderPath);
+                DirectoryInfo isilonAPILogs = new DirectoryInfo(isilonAPILogFolderPath);
                 if (!Directory.Exists(isilonAPILogFolderPath))
                 {
                     Directory.CreateDirectory(isilonAPILogFolderPath);
                 }
 
-                if (sapAPILogs.GetDirectories().Length > 0)
+                if (isilonAPILogs.GetDirectories().Length > 0)
                 {
-                    foreach (DirectoryInfo dir in sapAPILogs.GetDirectories())
+                    foreach (DirectoryInfo dir in isilonAPILogs.GetDirectories())
                     {
                         if (!dir.Name.Equals(DateTime.Now.ToString("dd-MMM-yyyy")))
                         {
@@ -332,10 +332,10 @@ namespace IsilonRestMonitorClientConfig
                 string isilonAPILogFolderPath = Path.GetDirectoryName(Application.ExecutablePath) + "/isilonAPILogs";
                 if (Directory.Exists(isilonAPILogFolderPath))
                 {
-                    DirectoryInfo sapAPILogs = new DirectoryInfo(isilonAPILogFolderPath);
-                    if (sapAPILogs.GetDirectories().Length > 0)
+                    DirectoryInfo isilonAPILogs = new DirectoryInfo(isilonAPILogFolderPath);
+                    if (isilonAPILogs.GetDirectories().Length > 0)
                     {
-                        foreach (DirectoryInfo di in sapAPILogs.GetDirectories())
+                        foreach (DirectoryInfo di in isilonAPILogs.GetDirectories())
                         {
                             di.Delete(true);
                         }
@@ -368,7 +368,7 @@ namespace IsilonRestMonitorClientConfig
 
                     if (headers.Count > 1)
                     {
-                        return ((string[])headers[1].Value)[0].ToString();
+                        return ((string[])headers[1].Value)[0];
 
                     }
                     else
@@ -386,7 +386,7 @@ namespace IsilonRestMonitorClientConfig
 
                         if (headers1.Count > 1)
                         {
-                            return ((string[])headers1[1].Value)[0].ToString();
+                            return ((string[])headers1[1].Value)[0];
                         }
                         return "";
                     }
@@ -402,11 +402,10 @@ namespace IsilonRestMonitorClientConfig
 
         }
 
-        public static string getApiUrlByName(string nodeName, bool _debugParameter,string _frequncy)
+        public static string getApiUrlByName(string nodeName, bool _debugParameter,string _frequency)
         {
-            string freType = _frequncy;
             string filename = string.Empty;
-            if (freType.Equals("today"))
+            if (_frequency.Equals("today"))
                 filename = Isiloncommand;
             else
                 filename = isiloncommandfrequence;
@@ -434,11 +433,10 @@ namespace IsilonRestMonitorClientConfig
             return result;
         }
 
-        public static string getMultipleApiUrlByName(string nodeName, bool _debugParameter, string _frequncy)
+        public static string getMultipleApiUrlByName(string nodeName, bool _debugParameter, string _frequency)
         {
-            string freType = _frequncy;
             string filename = string.Empty;
-            if (freType.Equals("today"))
+            if (_frequency.Equals("today"))
                 filename = Isiloncommand;
             else
                 filename = isiloncommandfrequence;
