@@ -284,12 +284,12 @@ namespace rensaria.IsilonRestMonitorClient
                         {
                             JObject resultJson = JObject.Parse(headerinfo);
 
-                            var localSerial = ((JObject)resultJson)["local_serial"].ToString();
+                            var localSerial = resultJson["local_serial"].ToString();
 
-                            clusterName = ((JObject)resultJson)["name"].ToString();
-                            clusterGuid = ((JObject)resultJson)["guid"].ToString();
+                            clusterName = resultJson["name"].ToString();
+                            clusterGuid = resultJson["guid"].ToString();
 
-                            _isilonSysVersion = ((JObject)JObject.Parse(((JObject)resultJson)["onefs_version"].ToString()))["release"].ToString();
+                            _isilonSysVersion = JObject.Parse(resultJson["onefs_version"].ToString())["release"].ToString();
                         }
                         else
                         {
@@ -465,11 +465,11 @@ namespace rensaria.IsilonRestMonitorClient
             _lockFrequencing = false;
         }
 
-        private static async Task<XmlDocument> Monitor(IsilonRestMonitorClientConfig.IsilonRestFiler filer, string baseAddress_, string headerinfo, string frequency)
+        private static async Task<XmlDocument> Monitor(IsilonRestMonitorClientConfig.IsilonRestFiler filer, string baseAddress, string headerinfo, string frequency)
         {
             if (_debugParameter)
             {
-                IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service::Monitor (Name " + filer.Name + ", ip " + baseAddress_ + ", frequency " + frequency + ")", EventLogEntryType.Information, 0);
+                IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service::Monitor (Name " + filer.Name + ", ip " + baseAddress + ", frequency " + frequency + ")", EventLogEntryType.Information, 0);
             }
 
             #region AMR report
@@ -480,7 +480,6 @@ namespace rensaria.IsilonRestMonitorClient
                 FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(assembly.Location);
                 string version = string.Empty;
 
-                var baseAddress = baseAddress_;
 
                 try
                 {
@@ -520,36 +519,36 @@ namespace rensaria.IsilonRestMonitorClient
 
                     #region cluster get config                                   
 
-                    XmlNode dociIentity = doc.CreateElement("identity");
+                    XmlNode docIdentity = doc.CreateElement("identity");
 
-                    var nodeIdenityCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("identity", _debugParameter, frequency);
-                    var identityApilistValue = nodeIdenityCommand.Split('#');
+                    var nodeIdentityCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("identity", _debugParameter, frequency);
+                    var identityApilistValue = nodeIdentityCommand.Split('#');
                     var identityStatus = false;
 
-                    UriBuilder builder_dociIentity = new UriBuilder(baseAddress + identityApilistValue[0]);
-                    string result_dociIentity = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_dociIentity.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                    if (result_dociIentity.ToLower() != "false")
+                    UriBuilder builder_docIdentity = new UriBuilder(baseAddress + identityApilistValue[0]);
+                    string result_docIdentity = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_docIdentity.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                    if (result_docIdentity.ToLower() != "false")
                     {
-                        XmlAttribute attribute_dociIentity = doc.CreateAttribute("Version");
-                        attribute_dociIentity.Value = GetApiVersion(identityApilistValue[0]);
-                        dociIentity.Attributes.Append(attribute_dociIentity);
-                        dociIentity.InnerText = result_dociIentity;
+                        XmlAttribute attribute_docIdentity = doc.CreateAttribute("Version");
+                        attribute_docIdentity.Value = GetApiVersion(identityApilistValue[0]);
+                        docIdentity.Attributes.Append(attribute_docIdentity);
+                        docIdentity.InnerText = result_docIdentity;
                         identityStatus = true;
                     }
                     if (!identityStatus && identityApilistValue[1] != "")
                     {
-                       XmlDocument xmlDocCommand_dociIentity = new XmlDocument();
-                       xmlDocCommand_dociIentity.LoadXml("<command>" + identityApilistValue[1] + "</command>");
-                       foreach(XmlNode nodeItem in xmlDocCommand_dociIentity.SelectSingleNode("//command"))
+                       XmlDocument xmlDocCommand_docIdentity = new XmlDocument();
+                       xmlDocCommand_docIdentity.LoadXml("<command>" + identityApilistValue[1] + "</command>");
+                       foreach(XmlNode nodeItem in xmlDocCommand_docIdentity.SelectSingleNode("//command"))
                        {
-                           UriBuilder builder_dociIentity_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                            result_dociIentity = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_dociIentity_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                            if (result_dociIentity.ToLower() != "false")
+                           UriBuilder builder_docIdentity_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                            result_docIdentity = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_docIdentity_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                            if (result_docIdentity.ToLower() != "false")
                             {
-                                XmlAttribute attribute_dociIentity = doc.CreateAttribute("Version");
-                                attribute_dociIentity.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                dociIentity.Attributes.Append(attribute_dociIentity);
-                                dociIentity.InnerText = result_dociIentity;
+                                XmlAttribute attribute_docIdentity = doc.CreateAttribute("Version");
+                                attribute_docIdentity.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                docIdentity.Attributes.Append(attribute_docIdentity);
+                                docIdentity.InnerText = result_docIdentity;
                                 identityStatus = true;
                                 break;
                             }
@@ -557,20 +556,20 @@ namespace rensaria.IsilonRestMonitorClient
                     }
                     if (!identityStatus)
                     {
-                        dociIentity.InnerText = "False";
+                        docIdentity.InnerText = "False";
                     }
-                    docCluster.AppendChild(dociIentity);
+                    docCluster.AppendChild(docIdentity);
 
                     string nodeConfigCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getApiUrlByName("config", _debugParameter, frequency);
-                    XmlNode dociConfig = doc.CreateElement("config");
+                    XmlNode docConfig = doc.CreateElement("config");
                     if (headerinfo.ToLower() != "false")
                     {
                         XmlAttribute attribute = doc.CreateAttribute("Version");
                         attribute.Value = GetApiVersion(nodeConfigCommand);
-                        dociConfig.Attributes.Append(attribute);
-                        dociConfig.InnerText = headerinfo;
+                        docConfig.Attributes.Append(attribute);
+                        docConfig.InnerText = headerinfo;
                     }
-                    docCluster.AppendChild(dociConfig);
+                    docCluster.AppendChild(docConfig);
 
                     XmlNode owner = doc.CreateElement("owner");
                     var nodeOwnerCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("owner", _debugParameter, frequency);
@@ -1308,334 +1307,334 @@ namespace rensaria.IsilonRestMonitorClient
                     #region quota
                     if (filer.QuotaStatus)
                     {
-                        XmlNode access = doc.CreateElement("quota");
-                        XmlNode accounts = doc.CreateElement("quotas");
-                        var nodeAccessCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("quotas", _debugParameter, frequency);
-                        var accessApilistValue = nodeAccessCommand.Split('#');
-                        var accessStatus = false;
+                        XmlNode quota = doc.CreateElement("quota");
+                        XmlNode quotas = doc.CreateElement("quotas");
+                        var nodeQuotasCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("quotas", _debugParameter, frequency);
+                        var quotasApilistValue = nodeQuotasCommand.Split('#');
+                        var quotasStatus = false;
 
-                        UriBuilder builder_accounts_ = new UriBuilder(baseAddress + accessApilistValue[0]);
-                        string result_accounts_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_accounts_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_accounts_.ToLower() != "false")
+                        UriBuilder builder_quotas = new UriBuilder(baseAddress + quotasApilistValue[0]);
+                        string result_quotas = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_quotas.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_quotas.ToLower() != "false")
                         {
-                            XmlAttribute attribute_accounts_ = doc.CreateAttribute("Version");
-                            attribute_accounts_.Value = GetApiVersion(accessApilistValue[0]);
-                            accounts.Attributes.Append(attribute_accounts_);
-                            accounts.InnerText = result_accounts_;
-                            accessStatus = true;
+                            XmlAttribute attribute_quotas = doc.CreateAttribute("Version");
+                            attribute_quotas.Value = GetApiVersion(quotasApilistValue[0]);
+                            quotas.Attributes.Append(attribute_quotas);
+                            quotas.InnerText = result_quotas;
+                            quotasStatus = true;
                         }
-                        if (!accessStatus && accessApilistValue[1] != "")
+                        if (!quotasStatus && quotasApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_accounts_ = new XmlDocument();
-                           xmlDocCommand_accounts_.LoadXml("<command>" + accessApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_accounts_.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_quotas = new XmlDocument();
+                           xmlDocCommand_quotas.LoadXml("<command>" + quotasApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_quotas.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_accounts_item = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_accounts_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_accounts_item.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_accounts_.ToLower() != "false")
+                               UriBuilder builder_quotas_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_quotas = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_quotas_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_quotas.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_accounts_ = doc.CreateAttribute("Version");
-                                    attribute_accounts_.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    accounts.Attributes.Append(attribute_accounts_);
-                                    accounts.InnerText = result_accounts_;
-                                    accessStatus = true;
+                                    XmlAttribute attribute_quotas = doc.CreateAttribute("Version");
+                                    attribute_quotas.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    quotas.Attributes.Append(attribute_quotas);
+                                    quotas.InnerText = result_quotas;
+                                    quotasStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!accessStatus)
+                        if (!quotasStatus)
                         {
-                            accounts.InnerText = "False";
+                            quotas.InnerText = "False";
                         }
-                        access.AppendChild(accounts);
+                        quota.AppendChild(quotas);
 
-                        XmlNode cloudSettings = doc.CreateElement("quotasummary");
+                        XmlNode quotaSummary = doc.CreateElement("quotasummary");
                         var nodeQuotaSummaryCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("quotas-summary", _debugParameter, frequency);
-                        var accountsApilistValue = nodeQuotaSummaryCommand.Split('#');
-                        var accountsStatus = false;
+                        var quotaSummaryApilistValue = nodeQuotaSummaryCommand.Split('#');
+                        var quotaSummaryStatus = false;
 
-                        UriBuilder builder_cloudSettings_ = new UriBuilder(baseAddress + accountsApilistValue[0]);
-                        string result_cloudSettings_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudSettings_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_cloudSettings_.ToLower() != "false")
+                        UriBuilder builder_quotaSummary = new UriBuilder(baseAddress + quotaSummaryApilistValue[0]);
+                        string result_quotaSummary = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_quotaSummary.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_quotaSummary.ToLower() != "false")
                         {
-                            XmlAttribute attribute_cloudSettings_ = doc.CreateAttribute("Version");
-                            attribute_cloudSettings_.Value = GetApiVersion(accountsApilistValue[0]);
-                            cloudSettings.Attributes.Append(attribute_cloudSettings_);
-                            cloudSettings.InnerText = result_cloudSettings_;
-                            accountsStatus = true;
+                            XmlAttribute attribute_quotaSummary = doc.CreateAttribute("Version");
+                            attribute_quotaSummary.Value = GetApiVersion(quotaSummaryApilistValue[0]);
+                            quotaSummary.Attributes.Append(attribute_quotaSummary);
+                            quotaSummary.InnerText = result_quotaSummary;
+                            quotaSummaryStatus = true;
                         }
-                        if (!accountsStatus && accountsApilistValue[1] != "")
+                        if (!quotaSummaryStatus && quotaSummaryApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_cloudSettings_ = new XmlDocument();
-                           xmlDocCommand_cloudSettings_.LoadXml("<command>" + accountsApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_cloudSettings_.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_quotaSummary = new XmlDocument();
+                           xmlDocCommand_quotaSummary.LoadXml("<command>" + quotaSummaryApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_quotaSummary.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_cloudSettings_item = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_cloudSettings_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudSettings_item.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_cloudSettings_.ToLower() != "false")
+                               UriBuilder builder_quotaSummary_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_quotaSummary = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_quotaSummary_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_quotaSummary.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_cloudSettings_ = doc.CreateAttribute("Version");
-                                    attribute_cloudSettings_.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    cloudSettings.Attributes.Append(attribute_cloudSettings_);
-                                    cloudSettings.InnerText = result_cloudSettings_;
-                                    accountsStatus = true;
+                                    XmlAttribute attribute_quotaSummary = doc.CreateAttribute("Version");
+                                    attribute_quotaSummary.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    quotaSummary.Attributes.Append(attribute_quotaSummary);
+                                    quotaSummary.InnerText = result_quotaSummary;
+                                    quotaSummaryStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!accountsStatus)
+                        if (!quotaSummaryStatus)
                         {
-                            cloudSettings.InnerText = "False";
+                            quotaSummary.InnerText = "False";
                         }
-                        access.AppendChild(cloudSettings);
+                        quota.AppendChild(quotaSummary);
 
-                        XmlNode cloudJobs = doc.CreateElement("reports");
-                        var nodeRepotsCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("reports", _debugParameter, frequency);
-                        var cloudSettingsApilistValue = nodeRepotsCommand.Split('#');
-                        var cloudSettingsStatus = false;
+                        XmlNode reports = doc.CreateElement("reports");
+                        var nodeReportsCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("reports", _debugParameter, frequency);
+                        var reportsApilistValue = nodeReportsCommand.Split('#');
+                        var reportsStatus = false;
 
-                        UriBuilder builder_cloudJobs_ = new UriBuilder(baseAddress + cloudSettingsApilistValue[0]);
-                        string result_cloudJobs_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudJobs_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_cloudJobs_.ToLower() != "false")
+                        UriBuilder builder_reports = new UriBuilder(baseAddress + reportsApilistValue[0]);
+                        string result_reports = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_reports.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_reports.ToLower() != "false")
                         {
-                            XmlAttribute attribute_cloudJobs_ = doc.CreateAttribute("Version");
-                            attribute_cloudJobs_.Value = GetApiVersion(cloudSettingsApilistValue[0]);
-                            cloudJobs.Attributes.Append(attribute_cloudJobs_);
-                            cloudJobs.InnerText = result_cloudJobs_;
-                            cloudSettingsStatus = true;
+                            XmlAttribute attribute_reports = doc.CreateAttribute("Version");
+                            attribute_reports.Value = GetApiVersion(reportsApilistValue[0]);
+                            reports.Attributes.Append(attribute_reports);
+                            reports.InnerText = result_reports;
+                            reportsStatus = true;
                         }
-                        if (!cloudSettingsStatus && cloudSettingsApilistValue[1] != "")
+                        if (!reportsStatus && reportsApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_cloudJobs_ = new XmlDocument();
-                           xmlDocCommand_cloudJobs_.LoadXml("<command>" + cloudSettingsApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_cloudJobs_.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_reports = new XmlDocument();
+                           xmlDocCommand_reports.LoadXml("<command>" + reportsApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_reports.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_cloudJobs_item = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_cloudJobs_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudJobs_item.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_cloudJobs_.ToLower() != "false")
+                               UriBuilder builder_reports_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_reports = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_reports_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_reports.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_cloudJobs_ = doc.CreateAttribute("Version");
-                                    attribute_cloudJobs_.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    cloudJobs.Attributes.Append(attribute_cloudJobs_);
-                                    cloudJobs.InnerText = result_cloudJobs_;
-                                    cloudSettingsStatus = true;
+                                    XmlAttribute attribute_reports = doc.CreateAttribute("Version");
+                                    attribute_reports.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    reports.Attributes.Append(attribute_reports);
+                                    reports.InnerText = result_reports;
+                                    reportsStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!cloudSettingsStatus)
+                        if (!reportsStatus)
                         {
-                            cloudJobs.InnerText = "False";
+                            reports.InnerText = "False";
                         }
-                        access.AppendChild(cloudJobs);
-                        docCommandList.AppendChild(access);
+                        quota.AppendChild(reports);
+                        docCommandList.AppendChild(quota);
                     }
                     #endregion
 
                     #region snapshot
                     if (filer.SnapshotStatus == true)
                     {
-                        XmlNode cloudJobs = doc.CreateElement("snapshot");
-                        XmlNode cloudSettings = doc.CreateElement("snapshots");
-                        var nodeSnapshootsCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("snapshots", _debugParameter, frequency);
-                        var cloudSettingsApilistValue = nodeSnapshootsCommand.Split('#');
-                        var cloudSettingsStatus = false;
+                        XmlNode snapshot = doc.CreateElement("snapshot");
+                        XmlNode snapshots = doc.CreateElement("snapshots");
+                        var nodeSnapshotsCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("snapshots", _debugParameter, frequency);
+                        var snapshotsApilistValue = nodeSnapshotsCommand.Split('#');
+                        var snapshotsStatus = false;
 
-                        UriBuilder builder_cloudSettings__ = new UriBuilder(baseAddress + cloudSettingsApilistValue[0]);
-                        string result_cloudSettings__ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudSettings__.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_cloudSettings__.ToLower() != "false")
+                        UriBuilder builder_snapshots = new UriBuilder(baseAddress + snapshotsApilistValue[0]);
+                        string result_snapshots = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_snapshots.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_snapshots.ToLower() != "false")
                         {
-                            XmlAttribute attribute_cloudSettings__ = doc.CreateAttribute("Version");
-                            attribute_cloudSettings__.Value = GetApiVersion(cloudSettingsApilistValue[0]);
-                            cloudSettings.Attributes.Append(attribute_cloudSettings__);
-                            cloudSettings.InnerText = result_cloudSettings__;
-                            cloudSettingsStatus = true;
+                            XmlAttribute attribute_snapshots = doc.CreateAttribute("Version");
+                            attribute_snapshots.Value = GetApiVersion(snapshotsApilistValue[0]);
+                            snapshots.Attributes.Append(attribute_snapshots);
+                            snapshots.InnerText = result_snapshots;
+                            snapshotsStatus = true;
                         }
-                        if (!cloudSettingsStatus && cloudSettingsApilistValue[1] != "")
+                        if (!snapshotsStatus && snapshotsApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_cloudSettings__ = new XmlDocument();
-                           xmlDocCommand_cloudSettings__.LoadXml("<command>" + cloudSettingsApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_cloudSettings__.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_snapshots = new XmlDocument();
+                           xmlDocCommand_snapshots.LoadXml("<command>" + snapshotsApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_snapshots.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_cloudSettings_item = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_cloudSettings__ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudSettings_item.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_cloudSettings__.ToLower() != "false")
+                               UriBuilder builder_snapshots_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_snapshots = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_snapshots_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_snapshots.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_cloudSettings__ = doc.CreateAttribute("Version");
-                                    attribute_cloudSettings__.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    cloudSettings.Attributes.Append(attribute_cloudSettings__);
-                                    cloudSettings.InnerText = result_cloudSettings__;
-                                    cloudSettingsStatus = true;
+                                    XmlAttribute attribute_snapshots = doc.CreateAttribute("Version");
+                                    attribute_snapshots.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    snapshots.Attributes.Append(attribute_snapshots);
+                                    snapshots.InnerText = result_snapshots;
+                                    snapshotsStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!cloudSettingsStatus)
+                        if (!snapshotsStatus)
                         {
-                            cloudSettings.InnerText = "False";
+                            snapshots.InnerText = "False";
                         }
-                        cloudJobs.AppendChild(cloudSettings);
+                        snapshot.AppendChild(snapshots);
 
-                        XmlNode accounts = doc.CreateElement("snapshotssummary");
+                        XmlNode snapshotsSummary = doc.CreateElement("snapshotssummary");
                         var nodeSnapshotsSummaryCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("snapshots-summary", _debugParameter, frequency);
-                        var accountsApilistValue = nodeSnapshotsSummaryCommand.Split('#');
-                        var accountsStatus = false;
+                        var snapshotsSummaryApilistValue = nodeSnapshotsSummaryCommand.Split('#');
+                        var snapshotsSummaryStatus = false;
 
-                        UriBuilder builder_accounts__ = new UriBuilder(baseAddress + accountsApilistValue[0]);
-                        string result_accounts__ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_accounts__.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_accounts__.ToLower() != "false")
+                        UriBuilder builder_snapshotsSummary = new UriBuilder(baseAddress + snapshotsSummaryApilistValue[0]);
+                        string result_snapshotsSummary = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_snapshotsSummary.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_snapshotsSummary.ToLower() != "false")
                         {
-                            XmlAttribute attribute_accounts__ = doc.CreateAttribute("Version");
-                            attribute_accounts__.Value = GetApiVersion(accountsApilistValue[0]);
-                            accounts.Attributes.Append(attribute_accounts__);
-                            accounts.InnerText = result_accounts__;
-                            accountsStatus = true;
+                            XmlAttribute attribute_snapshotsSummary = doc.CreateAttribute("Version");
+                            attribute_snapshotsSummary.Value = GetApiVersion(snapshotsSummaryApilistValue[0]);
+                            snapshotsSummary.Attributes.Append(attribute_snapshotsSummary);
+                            snapshotsSummary.InnerText = result_snapshotsSummary;
+                            snapshotsSummaryStatus = true;
                         }
-                        if (!accountsStatus && accountsApilistValue[1] != "")
+                        if (!snapshotsSummaryStatus && snapshotsSummaryApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_accounts__ = new XmlDocument();
-                           xmlDocCommand_accounts__.LoadXml("<command>" + accountsApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_accounts__.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_snapshotsSummary = new XmlDocument();
+                           xmlDocCommand_snapshotsSummary.LoadXml("<command>" + snapshotsSummaryApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_snapshotsSummary.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_accounts_item = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_accounts__ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_accounts_item.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_accounts__.ToLower() != "false")
+                               UriBuilder builder_snapshotsSummary_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_snapshotsSummary = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_snapshotsSummary_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_snapshotsSummary.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_accounts__ = doc.CreateAttribute("Version");
-                                    attribute_accounts__.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    accounts.Attributes.Append(attribute_accounts__);
-                                    accounts.InnerText = result_accounts__;
-                                    accountsStatus = true;
+                                    XmlAttribute attribute_snapshotsSummary = doc.CreateAttribute("Version");
+                                    attribute_snapshotsSummary.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    snapshotsSummary.Attributes.Append(attribute_snapshotsSummary);
+                                    snapshotsSummary.InnerText = result_snapshotsSummary;
+                                    snapshotsSummaryStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!accountsStatus)
+                        if (!snapshotsSummaryStatus)
                         {
-                            accounts.InnerText = "False";
+                            snapshotsSummary.InnerText = "False";
                         }
-                        cloudJobs.AppendChild(accounts);
+                        snapshot.AppendChild(snapshotsSummary);
 
-                        XmlNode access = doc.CreateElement("schedules");
+                        XmlNode schedules = doc.CreateElement("schedules");
                         var nodeSchedulesCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("schedules", _debugParameter, frequency);
-                        var accessApilistValue = nodeSchedulesCommand.Split('#');
-                        var accessStatus = false;
+                        var schedulesApilistValue = nodeSchedulesCommand.Split('#');
+                        var schedulesStatus = false;
 
-                        UriBuilder builder_access__ = new UriBuilder(baseAddress + accessApilistValue[0]);
-                        string result_access__ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_access__.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_access__.ToLower() != "false")
+                        UriBuilder builder_schedules = new UriBuilder(baseAddress + schedulesApilistValue[0]);
+                        string result_schedules = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_schedules.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_schedules.ToLower() != "false")
                         {
-                            XmlAttribute attribute_access__ = doc.CreateAttribute("Version");
-                            attribute_access__.Value = GetApiVersion(accessApilistValue[0]);
-                            access.Attributes.Append(attribute_access__);
-                            access.InnerText = result_access__;
-                            accessStatus = true;
+                            XmlAttribute attribute_schedules = doc.CreateAttribute("Version");
+                            attribute_schedules.Value = GetApiVersion(schedulesApilistValue[0]);
+                            schedules.Attributes.Append(attribute_schedules);
+                            schedules.InnerText = result_schedules;
+                            schedulesStatus = true;
                         }
-                        if (!accessStatus && accessApilistValue[1] != "")
+                        if (!schedulesStatus && schedulesApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_access__ = new XmlDocument();
-                           xmlDocCommand_access__.LoadXml("<command>" + accessApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_access__.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_schedules = new XmlDocument();
+                           xmlDocCommand_schedules.LoadXml("<command>" + schedulesApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_schedules.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_access_item = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_access__ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_access_item.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_access__.ToLower() != "false")
+                               UriBuilder builder_schedules_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_schedules = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_schedules_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_schedules.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_access__ = doc.CreateAttribute("Version");
-                                    attribute_access__.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    access.Attributes.Append(attribute_access__);
-                                    access.InnerText = result_access__;
-                                    accessStatus = true;
+                                    XmlAttribute attribute_schedules = doc.CreateAttribute("Version");
+                                    attribute_schedules.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    schedules.Attributes.Append(attribute_schedules);
+                                    schedules.InnerText = result_schedules;
+                                    schedulesStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!accessStatus)
+                        if (!schedulesStatus)
                         {
-                            access.InnerText = "False";
+                            schedules.InnerText = "False";
                         }
-                        cloudJobs.AppendChild(access);
+                        snapshot.AppendChild(schedules);
 
 
-                        XmlNode pools = doc.CreateElement("repstates");
-                        var nodeReepstatesCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("repstates", _debugParameter, frequency);
-                        var cloudjobsApilistValue = nodeReepstatesCommand.Split('#');
-                        var cloudjobsStatus = false;
+                        XmlNode repstates = doc.CreateElement("repstates");
+                        var nodeRepstatesCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("repstates", _debugParameter, frequency);
+                        var repstatesApilistValue = nodeRepstatesCommand.Split('#');
+                        var repstatesStatus = false;
 
-                        UriBuilder builder_cloudjobs = new UriBuilder(baseAddress + cloudjobsApilistValue[0]);
-                        string result_cloudjobs = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudjobs.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_cloudjobs.ToLower() != "false")
+                        UriBuilder builder_repstates = new UriBuilder(baseAddress + repstatesApilistValue[0]);
+                        string result_repstates = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_repstates.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_repstates.ToLower() != "false")
                         {
-                            XmlAttribute attribute_cloudjobs = doc.CreateAttribute("Version");
-                            attribute_cloudjobs.Value = GetApiVersion(cloudjobsApilistValue[0]);
-                            pools.Attributes.Append(attribute_cloudjobs);
-                            pools.InnerText = result_cloudjobs;
-                            cloudjobsStatus = true;
+                            XmlAttribute attribute_repstates = doc.CreateAttribute("Version");
+                            attribute_repstates.Value = GetApiVersion(repstatesApilistValue[0]);
+                            repstates.Attributes.Append(attribute_repstates);
+                            repstates.InnerText = result_repstates;
+                            repstatesStatus = true;
                         }
-                        if (!cloudjobsStatus && cloudjobsApilistValue[1] != "")
+                        if (!repstatesStatus && repstatesApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_cloudjobs = new XmlDocument();
-                           xmlDocCommand_cloudjobs.LoadXml("<command>" + cloudjobsApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_cloudjobs.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_repstates = new XmlDocument();
+                           xmlDocCommand_repstates.LoadXml("<command>" + repstatesApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_repstates.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_cloudjobs_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_cloudjobs = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudjobs_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_cloudjobs.ToLower() != "false")
+                               UriBuilder builder_repstates_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_repstates = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_repstates_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_repstates.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_cloudjobs = doc.CreateAttribute("Version");
-                                    attribute_cloudjobs.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    pools.Attributes.Append(attribute_cloudjobs);
-                                    pools.InnerText = result_cloudjobs;
-                                    cloudjobsStatus = true;
+                                    XmlAttribute attribute_repstates = doc.CreateAttribute("Version");
+                                    attribute_repstates.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    repstates.Attributes.Append(attribute_repstates);
+                                    repstates.InnerText = result_repstates;
+                                    repstatesStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!cloudjobsStatus)
+                        if (!repstatesStatus)
                         {
-                            pools.InnerText = "False";
+                            repstates.InnerText = "False";
                         }
-                        cloudJobs.AppendChild(pools);
+                        snapshot.AppendChild(repstates);
 
                         XmlNode pending = doc.CreateElement("pending");
                         var nodePendingCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("pending", _debugParameter, frequency);
-                        var cloudpoolsApilistValue = nodePendingCommand.Split('#');
-                        var cloudpoolsStatus = false;
+                        var pendingApilistValue = nodePendingCommand.Split('#');
+                        var pendingStatus = false;
 
-                        UriBuilder builder_cloudpools_ = new UriBuilder(baseAddress + cloudpoolsApilistValue[0]);
-                        string result_cloudpools_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudpools_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                        if (result_cloudpools_.ToLower() != "false")
+                        UriBuilder builder_pending = new UriBuilder(baseAddress + pendingApilistValue[0]);
+                        string result_pending = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_pending.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                        if (result_pending.ToLower() != "false")
                         {
-                            XmlAttribute attribute_cloudpools_ = doc.CreateAttribute("Version");
-                            attribute_cloudpools_.Value = GetApiVersion(cloudpoolsApilistValue[0]);
-                            pending.Attributes.Append(attribute_cloudpools_);
-                            pending.InnerText = result_cloudpools_;
-                            cloudpoolsStatus = true;
+                            XmlAttribute attribute_pending = doc.CreateAttribute("Version");
+                            attribute_pending.Value = GetApiVersion(pendingApilistValue[0]);
+                            pending.Attributes.Append(attribute_pending);
+                            pending.InnerText = result_pending;
+                            pendingStatus = true;
                         }
-                        if (!cloudpoolsStatus && cloudpoolsApilistValue[1] != "")
+                        if (!pendingStatus && pendingApilistValue[1] != "")
                         {
-                           XmlDocument xmlDocCommand_cloudpools_ = new XmlDocument();
-                           xmlDocCommand_cloudpools_.LoadXml("<command>" + cloudpoolsApilistValue[1] + "</command>");
-                           foreach (XmlNode nodeItem in xmlDocCommand_cloudpools_.SelectSingleNode("//command"))
+                           XmlDocument xmlDocCommand_pending = new XmlDocument();
+                           xmlDocCommand_pending.LoadXml("<command>" + pendingApilistValue[1] + "</command>");
+                           foreach (XmlNode nodeItem in xmlDocCommand_pending.SelectSingleNode("//command"))
                            {
-                               UriBuilder builder_cloudpools_item = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                                result_cloudpools_ = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_cloudpools_item.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                                if (result_cloudpools_.ToLower() != "false")
+                               UriBuilder builder_pending_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                                result_pending = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_pending_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                                if (result_pending.ToLower() != "false")
                                 {
-                                    XmlAttribute attribute_cloudpools_ = doc.CreateAttribute("Version");
-                                    attribute_cloudpools_.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                    pending.Attributes.Append(attribute_cloudpools_);
-                                    pending.InnerText = result_cloudpools_;
-                                    cloudpoolsStatus = true;
+                                    XmlAttribute attribute_pending = doc.CreateAttribute("Version");
+                                    attribute_pending.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                    pending.Attributes.Append(attribute_pending);
+                                    pending.InnerText = result_pending;
+                                    pendingStatus = true;
                                     break;
                                 }
                             }
                         }
-                        if (!cloudpoolsStatus)
+                        if (!pendingStatus)
                         {
                             pending.InnerText = "False";
                         }
-                        cloudJobs.AppendChild(pending);
+                        snapshot.AppendChild(pending);
 
                         XmlNode changelists = doc.CreateElement("changelists");
                         var nodeChangelistsCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("changelists", _debugParameter, frequency);
@@ -1675,7 +1674,7 @@ namespace rensaria.IsilonRestMonitorClient
                         {
                             changelists.InnerText = "False";
                         }
-                        cloudJobs.AppendChild(changelists);
+                        snapshot.AppendChild(changelists);
 
                         XmlNode aliases = doc.CreateElement("aliases");
                         var nodeAliasesCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("aliases", _debugParameter, frequency);
@@ -1715,8 +1714,8 @@ namespace rensaria.IsilonRestMonitorClient
                         {
                             aliases.InnerText = "False";
                         }
-                        cloudJobs.AppendChild(aliases);
-                        docCommandList.AppendChild(cloudJobs);
+                        snapshot.AppendChild(aliases);
+                        docCommandList.AppendChild(snapshot);
                     }
                     #endregion
 
@@ -2313,7 +2312,7 @@ namespace rensaria.IsilonRestMonitorClient
                     XmlNode healthcheckevaluations = doc.CreateElement("healthcheck");
                     var nodeHealthcheckEvaluationsCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("healthcheck-evaluations", _debugParameter, frequency);
                     var healthcheckApilistValue = nodeHealthcheckEvaluationsCommand.Split('#');
-                    var healthcheck = false;
+                    var healthcheckStatus = false;
 
                     UriBuilder builder_healthcheckevaluations = new UriBuilder(baseAddress + healthcheckApilistValue[0]);
                     string result_healthcheckevaluations = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_healthcheckevaluations.Uri.ToString(), filer.User, filer.Password, _debugParameter);
@@ -2323,9 +2322,9 @@ namespace rensaria.IsilonRestMonitorClient
                         attribute_healthcheckevaluations.Value = GetApiVersion(healthcheckApilistValue[0]);
                         healthcheckevaluations.Attributes.Append(attribute_healthcheckevaluations);
                         healthcheckevaluations.InnerText = result_healthcheckevaluations;
-                        healthcheck = true;
+                        healthcheckStatus = true;
                     }
-                    if (!healthcheck && healthcheckApilistValue[1] != "")
+                    if (!healthcheckStatus && healthcheckApilistValue[1] != "")
                     {
                        XmlDocument xmlDocCommand_healthcheckevaluations = new XmlDocument();
                        xmlDocCommand_healthcheckevaluations.LoadXml("<command>" + healthcheckApilistValue[1] + "</command>");
@@ -2339,12 +2338,12 @@ namespace rensaria.IsilonRestMonitorClient
                                 attribute_healthcheckevaluations.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
                                 healthcheckevaluations.Attributes.Append(attribute_healthcheckevaluations);
                                 healthcheckevaluations.InnerText = result_healthcheckevaluations;
-                                healthcheck = true;
+                                healthcheckStatus = true;
                                 break;
                             }
                         }
                     }
-                    if (!healthcheck)
+                    if (!healthcheckStatus)
                     {
                         healthcheckevaluations.InnerText = "False";
                     }
@@ -2379,7 +2378,6 @@ namespace rensaria.IsilonRestMonitorClient
                 Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
                 FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(assembly.Location);
                 string version = string.Empty;
-                var baseAddress = baseAddress_;
                 string basecommand;
                 try
                 {
@@ -2407,19 +2405,19 @@ namespace rensaria.IsilonRestMonitorClient
                     docIsilon.Attributes.Append(assemblyVersionNodeId);
                     
                     var nodeConfigCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getApiUrlByName("config", _debugParameter, frequency);
-                    XmlNode dociConfig = doc.CreateElement("statisticsconfig");
+                    XmlNode docConfig = doc.CreateElement("statisticsconfig");
                     if (!string.IsNullOrEmpty(headerinfo))
                     {
                         XmlAttribute attribute = doc.CreateAttribute("Version");
                         attribute.Value = GetApiVersion(nodeConfigCommand);
-                        dociConfig.Attributes.Append(attribute);
-                        dociConfig.InnerText = headerinfo;
+                        docConfig.Attributes.Append(attribute);
+                        docConfig.InnerText = headerinfo;
                     }
-                    docIsilon.AppendChild(dociConfig);
+                    docIsilon.AppendChild(docConfig);
 
                     var devices = new List<string>();
                     JObject resultJson = JObject.Parse(headerinfo);
-                    foreach (var item in (JToken)resultJson.SelectToken("devices"))
+                    foreach (var item in resultJson.SelectToken("devices"))
                     {
                         var lnn = (string)item["lnn"];
                         //--Check
@@ -2429,7 +2427,7 @@ namespace rensaria.IsilonRestMonitorClient
                     var strlnn = String.Join(",", devices.ToArray());
 
                     XmlNode job = doc.CreateElement("statisticsjobsummary");
-                    var jobNodeCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("jobsummary", _debugParameter, frequency); ;
+                    var jobNodeCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("jobsummary", _debugParameter, frequency);
                     var jobApilistValue = jobNodeCommand.Split('#');
                     var jobStatus = false;
 
@@ -2468,133 +2466,133 @@ namespace rensaria.IsilonRestMonitorClient
                     }
                     docIsilon.AppendChild(job);
 
-                    XmlNode job1 = doc.CreateElement("statisticssummarysystem");
-                    var jobNodeCommand1 = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("system", _debugParameter, frequency); ;
-                    var jobApilistValue1 = jobNodeCommand1.Split('#');
+                    XmlNode system = doc.CreateElement("statisticssummarysystem");
+                    var systemNodeCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("system", _debugParameter, frequency);
+                    var systemApilistValue = systemNodeCommand.Split('#');
 
-                    UriBuilder builder_job1 = new UriBuilder(baseAddress + jobApilistValue1[0]);
+                    UriBuilder builder_system = new UriBuilder(baseAddress + systemApilistValue[0]);
 
-                    var jobStatus1 = false;
+                    var systemStatus = false;
 
-                    string result_job1 = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_job1.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                    if (result_job1 != "" && result_job1.ToLower() != "false")
+                    string result_system = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_system.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                    if (result_system != "" && result_system.ToLower() != "false")
                     {
-                        job1.InnerText = result_job1;
-                        XmlAttribute attribute_job1 = doc.CreateAttribute("Version");
-                        attribute_job1.Value = GetApiVersion(jobApilistValue1[0]);
-                        job1.Attributes.Append(attribute_job1);
-                        jobStatus1 = true;
+                        system.InnerText = result_system;
+                        XmlAttribute attribute_system = doc.CreateAttribute("Version");
+                        attribute_system.Value = GetApiVersion(systemApilistValue[0]);
+                        system.Attributes.Append(attribute_system);
+                        systemStatus = true;
                     }
-                    if (!jobStatus1 && jobApilistValue1[1] != "")
+                    if (!systemStatus && systemApilistValue[1] != "")
                     {
-                       XmlDocument xmlDocCommand_job1 = new XmlDocument();
-                       xmlDocCommand_job1.LoadXml("<command>" + jobApilistValue1[1] + "</command>");
-                       foreach (XmlNode nodeItem in xmlDocCommand_job1.SelectSingleNode("//command"))
+                       XmlDocument xmlDocCommand_system = new XmlDocument();
+                       xmlDocCommand_system.LoadXml("<command>" + systemApilistValue[1] + "</command>");
+                       foreach (XmlNode nodeItem in xmlDocCommand_system.SelectSingleNode("//command"))
                        {
                            basecommand = nodeItem.Attributes["value"].Value;
 
-                           UriBuilder builder_job1_ = new UriBuilder(baseAddress + basecommand);
-                            result_job1 = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_job1_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                            if (result_job1 != "" && result_job1.ToLower() != "false")
+                           UriBuilder builder_system_ = new UriBuilder(baseAddress + basecommand);
+                            result_system = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_system_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                            if (result_system != "" && result_system.ToLower() != "false")
                             {
-                                XmlAttribute attribute_job1 = doc.CreateAttribute("Version");
-                                attribute_job1.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                job1.Attributes.Append(attribute_job1);
-                                job1.InnerText = result_job1;
-                                jobStatus1 = true;
+                                XmlAttribute attribute_system = doc.CreateAttribute("Version");
+                                attribute_system.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                system.Attributes.Append(attribute_system);
+                                system.InnerText = result_system;
+                                systemStatus = true;
                                 break;
                             }
                         }
                     }
-                    if (!jobStatus1)
+                    if (!systemStatus)
                     {
-                        job1.InnerText = "False";
+                        system.InnerText = "False";
                     }
-                    docIsilon.AppendChild(job1);
+                    docIsilon.AppendChild(system);
 
-                    XmlNode job2 = doc.CreateElement("statisticssummarysystemnodes");
-                    var jobNodeCommand2 = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("system-nodes", _debugParameter, frequency); ;
-                    var jobApilistValue2 = jobNodeCommand2.Split('#');
-                    var jobStatus2 = false;
+                    XmlNode systemNodes = doc.CreateElement("statisticssummarysystemnodes");
+                    var systemNodesNodeCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("system-nodes", _debugParameter, frequency);
+                    var systemNodesApilistValue = systemNodesNodeCommand.Split('#');
+                    var systemNodesStatus = false;
 
-                    string commandResult = jobApilistValue2[0].Replace("1,2,3", strlnn);
-                    UriBuilder builder_job2 = new UriBuilder(baseAddress + commandResult);
+                    string commandResult = systemNodesApilistValue[0].Replace("1,2,3", strlnn);
+                    UriBuilder builder_systemNodes = new UriBuilder(baseAddress + commandResult);
 
-                    string result_job2 = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_job2.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                    if (result_job2 != "" && result_job2.ToLower() != "false")
+                    string result_systemNodes = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_systemNodes.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                    if (result_systemNodes != "" && result_systemNodes.ToLower() != "false")
                     {
-                        job2.InnerText = result_job2;
-                        XmlAttribute attribute_job2 = doc.CreateAttribute("Version");
-                        attribute_job2.Value = GetApiVersion(jobApilistValue2[0]);
-                        job2.Attributes.Append(attribute_job2);
-                        jobStatus2 = true;
+                        systemNodes.InnerText = result_systemNodes;
+                        XmlAttribute attribute_systemNodes = doc.CreateAttribute("Version");
+                        attribute_systemNodes.Value = GetApiVersion(systemNodesApilistValue[0]);
+                        systemNodes.Attributes.Append(attribute_systemNodes);
+                        systemNodesStatus = true;
                     }
-                    if (!jobStatus2 && jobApilistValue2[1] != "")
+                    if (!systemNodesStatus && systemNodesApilistValue[1] != "")
                     {
-                       XmlDocument xmlDocCommand_job2 = new XmlDocument();
-                       xmlDocCommand_job2.LoadXml("<command>" + jobApilistValue2[1] + "</command>");
-                       foreach (XmlNode nodeItem in xmlDocCommand_job2.SelectSingleNode("//command"))
+                       XmlDocument xmlDocCommand_systemNodes = new XmlDocument();
+                       xmlDocCommand_systemNodes.LoadXml("<command>" + systemNodesApilistValue[1] + "</command>");
+                       foreach (XmlNode nodeItem in xmlDocCommand_systemNodes.SelectSingleNode("//command"))
                        {
                            basecommand = nodeItem.Attributes["value"].Value.Replace("1,2,3", strlnn);
-                           UriBuilder builder_job2_ = new UriBuilder(baseAddress + basecommand);
-                            result_job2 = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_job2_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                            if (result_job2 != "" && result_job2.ToLower() != "false")
+                           UriBuilder builder_systemNodes_ = new UriBuilder(baseAddress + basecommand);
+                            result_systemNodes = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_systemNodes_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                            if (result_systemNodes != "" && result_systemNodes.ToLower() != "false")
                             {
-                                XmlAttribute attribute_job2 = doc.CreateAttribute("Version");
-                                attribute_job2.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                job2.Attributes.Append(attribute_job2);
-                                job2.InnerText = result_job2;
-                                jobStatus2 = true;
+                                XmlAttribute attribute_systemNodes = doc.CreateAttribute("Version");
+                                attribute_systemNodes.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                systemNodes.Attributes.Append(attribute_systemNodes);
+                                systemNodes.InnerText = result_systemNodes;
+                                systemNodesStatus = true;
                                 break;
                             }
                         }
                     }
-                    if (!jobStatus2)
+                    if (!systemNodesStatus)
                     {
-                        job2.InnerText = "False";
+                        systemNodes.InnerText = "False";
                     }
-                    docIsilon.AppendChild(job2);
+                    docIsilon.AppendChild(systemNodes);
 
-                    XmlNode job3 = doc.CreateElement("statisticsstoragepoolstatus");
-                    var jobNodeCommand3 = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("status", _debugParameter, frequency); ;
-                    var jobApilistValue3 = jobNodeCommand3.Split('#');
-                    var jobStatus3 = false;
+                    XmlNode status = doc.CreateElement("statisticsstoragepoolstatus");
+                    var statusNodeCommand = IsilonRestMonitorClientConfig.IsilonRestConfig.getMultipleApiUrlByName("status", _debugParameter, frequency);
+                    var statusApilistValue = statusNodeCommand.Split('#');
+                    var statusStatus = false;
 
-                    UriBuilder builder_job3 = new UriBuilder(baseAddress + jobApilistValue3[0]);
+                    UriBuilder builder_status = new UriBuilder(baseAddress + statusApilistValue[0]);
 
-                    string result_job3 = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_job3.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                    if (result_job3 != "" && result_job3.ToLower() != "false")
+                    string result_status = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_status.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                    if (result_status != "" && result_status.ToLower() != "false")
                     {
-                        XmlAttribute attribute_job3 = doc.CreateAttribute("Version");
-                        attribute_job3.Value = GetApiVersion(jobApilistValue3[0]);
-                        job3.Attributes.Append(attribute_job3);
-                        job3.InnerText = result_job3;
-                        jobStatus3 = true;
+                        XmlAttribute attribute_status = doc.CreateAttribute("Version");
+                        attribute_status.Value = GetApiVersion(statusApilistValue[0]);
+                        status.Attributes.Append(attribute_status);
+                        status.InnerText = result_status;
+                        statusStatus = true;
                     }
-                    if (!jobStatus3 && jobApilistValue3[1] != "")
+                    if (!statusStatus && statusApilistValue[1] != "")
                     {
-                       XmlDocument xmlDocCommand_job3 = new XmlDocument();
-                       xmlDocCommand_job3.LoadXml("<command>" + jobApilistValue3[1] + "</command>");
-                       foreach (XmlNode nodeItem in xmlDocCommand_job3.SelectSingleNode("//command"))
+                       XmlDocument xmlDocCommand_status = new XmlDocument();
+                       xmlDocCommand_status.LoadXml("<command>" + statusApilistValue[1] + "</command>");
+                       foreach (XmlNode nodeItem in xmlDocCommand_status.SelectSingleNode("//command"))
                        {
-                           UriBuilder builder_job3_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
-                            result_job3 = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_job3_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
-                            if (result_job3 != "" && result_job3.ToLower() != "false")
+                           UriBuilder builder_status_ = new UriBuilder(baseAddress + nodeItem.Attributes["value"].Value);
+                            result_status = await IsilonRestMonitorClientConfig.IsilonRestConfig.webResponse(builder_status_.Uri.ToString(), filer.User, filer.Password, _debugParameter);
+                            if (result_status != "" && result_status.ToLower() != "false")
                             {
-                                XmlAttribute attribute_job3 = doc.CreateAttribute("Version");
-                                attribute_job3.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
-                                job3.Attributes.Append(attribute_job3);
-                                job3.InnerText = result_job3;
-                                jobStatus3 = true;
+                                XmlAttribute attribute_status = doc.CreateAttribute("Version");
+                                attribute_status.Value = GetApiVersion(nodeItem.Attributes["value"].Value);
+                                status.Attributes.Append(attribute_status);
+                                status.InnerText = result_status;
+                                statusStatus = true;
                                 break;
                             }
                         }
                     }
-                    if (!jobStatus3)
+                    if (!statusStatus)
                     {
-                        job3.InnerText = "False";
+                        status.InnerText = "False";
                     }
-                    docIsilon.AppendChild(job3);
+                    docIsilon.AppendChild(status);
 
                     doc.AppendChild(docIsilon);
 
@@ -2624,10 +2622,10 @@ namespace rensaria.IsilonRestMonitorClient
             }
 
             string compressFile = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".cmp";
-            string compressFile1 = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".enc";
+            string encryptedFile = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".enc";
 
             CompressFile(tmpFile, compressFile);
-            IsilonRestMonitorClientConfig.Encryption.EncryptFile(compressFile, compressFile1);
+            IsilonRestMonitorClientConfig.Encryption.EncryptFile(compressFile, encryptedFile);
 
             // Objekt anlegen
             Chilkat.MailMan mailman = new Chilkat.MailMan();
@@ -2665,14 +2663,14 @@ namespace rensaria.IsilonRestMonitorClient
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailEncrypted - Attach the monitoringfile:" + tmpFile, EventLogEntryType.Information, 0);
             }
-            email.AddFileAttachment(compressFile1);
+            email.AddFileAttachment(encryptedFile);
 
             IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailEncrypted - Send the monitoringfile:" + tmpFile, EventLogEntryType.Information, 0);
 
             //	Email absenden.
             if (!mailman.SendEmail(email))
             {
-                File.Delete(compressFile1);
+                File.Delete(encryptedFile);
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailEncrypted - Chilkat SendEmail failed " + mailman.LastErrorText, EventLogEntryType.Error, 0);
                 mailman.Dispose();
                 return;
@@ -2687,7 +2685,7 @@ namespace rensaria.IsilonRestMonitorClient
             Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
             FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(assembly.Location);
 
-            if (isilonClusterName.ToString().Contains("Performance"))
+            if (isilonClusterName.Contains("Performance"))
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent(isilonClusterName.Split('(')[0] + " successfully sent an Performance AMR with assembly Version " + versionInfo.FileVersion + ".", EventLogEntryType.Information, 0);
             }
@@ -2705,17 +2703,17 @@ namespace rensaria.IsilonRestMonitorClient
             }
 
             string compressFile = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".cmp";
-            string compressFile1 = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".txt";
-            string compressFile2 = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".plain.txt";
+            string compressTextFile = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".txt";
+            string plainTextFile = Path.GetTempPath() + "wmIsilon" + Guid.NewGuid() + ".plain.txt";
 
             if (IsilonRestMonitorClientConfig.IsilonRestConfig.CompressEmailAttchment)
             {
                 CompressFile(tmpFile, compressFile);
-                File.Move(compressFile, compressFile1);
+                File.Move(compressFile, compressTextFile);
             }
             else
             {
-                File.Move(tmpFile, compressFile2);
+                File.Move(tmpFile, plainTextFile);
             }
 
             // Objekt anlegen
@@ -2756,11 +2754,11 @@ namespace rensaria.IsilonRestMonitorClient
             }
             if (IsilonRestMonitorClientConfig.IsilonRestConfig.CompressEmailAttchment)
             {
-                email.AddFileAttachment(compressFile1);
+                email.AddFileAttachment(compressTextFile);
             }
             else
             {
-                email.AddFileAttachment(compressFile2);
+                email.AddFileAttachment(plainTextFile);
             }
 
             if (_debugParameter)
@@ -2771,8 +2769,8 @@ namespace rensaria.IsilonRestMonitorClient
             //	Email absenden.
             if (!mailman.SendEmail(email))
             {
-                File.Delete(compressFile1);
-                File.Delete(compressFile2);
+                File.Delete(compressTextFile);
+                File.Delete(plainTextFile);
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent("IsilonRestMonitorClient Service - SendMailPlaintext - Chilkat SendEmail failed " + mailman.LastErrorText, EventLogEntryType.Error, 0);
                 mailman.Dispose();
                 return;
@@ -2787,7 +2785,7 @@ namespace rensaria.IsilonRestMonitorClient
             Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
             FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(assembly.Location);
 
-            if (isilonClusterName.ToString().Contains("Performance"))
+            if (isilonClusterName.Contains("Performance"))
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent(isilonClusterName.Split('(')[0] + " successfully sent an Performance AMR with assembly Version " + versionInfo.FileVersion + ".", EventLogEntryType.Information, 0);
             }
