@@ -36,7 +36,7 @@ namespace rensaria.IsilonRestMonitorClient
         private static string _tempPath = "c:\temp";
         private const string MibRevision = "unknown";
         private static DateTime _lastTimestampToday = new DateTime(DateTime.Now.AddDays(-1).Year, DateTime.Now.AddDays(-1).Month, DateTime.Now.AddDays(-1).Day, 4, 0, 0);
-        private static DateTime _lastTimestampFrequence =  new DateTime((DateTime.Now).Year, (DateTime.Now).Month, (DateTime.Now).Day);
+        private static DateTime _lastTimestampFrequence =  new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
         private static string auth = "";
 
 
@@ -2932,7 +2932,7 @@ namespace rensaria.IsilonRestMonitorClient
             if (_debugParameter)
             {
                 IsilonRestMonitorClientConfig.IsilonRestConfig.WriteEvent(
-                    $"SleepTimerElapsed (Isilon) - at:{DateTime.Now.ToString()}", EventLogEntryType.Information, 0);
+                    $"SleepTimerElapsed (Isilon) - at:{DateTime.Now}", EventLogEntryType.Information, 0);
             }
 
             try
